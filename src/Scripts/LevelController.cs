@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LevelController : MonoBehaviour 
+{
+	public static LevelController Inst;
+	public void ShakeAniEnd()
+	{
+	}
+}
