@@ -148,7 +148,7 @@ public class GameMgr : MonoBehaviour {
         //第一次打开游戏拷贝图片
         if (GameData.Inst.GameCount == 0)
         {
-            ScreenShotUtil.CopyPictureToPicturePath();
+            ShopScreenShotUtil.CopyPictureToPicturePath();
         }
         Application.targetFrameRate = 60;
     }
@@ -379,6 +379,10 @@ public class GameMgr : MonoBehaviour {
             }
 
             NextRound();
+            if (Win)
+            {
+                SettleAccounts();
+            }
             DestroyCount++;
             UIController.Inst.m_PlayingUI.DestroyCountText(DestroyCount);
         }
@@ -807,7 +811,7 @@ public class GameMgr : MonoBehaviour {
             m_CaptureScore.text = (GameData.Inst.LevelBestScore > GameData.Inst.BestScore ? GameData.Inst.LevelBestScore : GameData.Inst.BestScore).ToString();
         }
 
-        ScreenShotUtil.Shot();
+        ShopScreenShotUtil.Shot();
     }
     
 }

@@ -68,6 +68,12 @@ public class ShopScreenShotUtil : MonoBehaviour {
 	}
 
 
+	//第一次运行时把自带的分享图片拷贝到分享图片路径
+	public static void CopyPictureToPicturePath(){
+		Texture2D picture = Resources.Load<Texture2D>("cloud_ball");
+		File.WriteAllBytes(GetPicturePath(), picture.EncodeToPNG());
+	}
+
 	// 获取或设置 拍摄的相机
 	public static Camera Camera {
         get {

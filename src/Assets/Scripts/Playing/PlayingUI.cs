@@ -207,6 +207,7 @@ public class PlayingUI : UIPlane
         float increment = score * 0.08f;
         increment = increment < 1 ? 1 : increment;
         float startScore = 0;
+        RoundData.Inst.TotalScore = mTotalScore + score;
         while (startScore < score)
         {
             startScore += increment;
@@ -218,7 +219,6 @@ public class PlayingUI : UIPlane
             yield return new WaitForSeconds(0.035f);
         }
 
-        RoundData.Inst.TotalScore = mTotalScore + score;
         UpdateTotalScoreText();
     }
     /// <summary>

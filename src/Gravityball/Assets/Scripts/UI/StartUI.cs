@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TallaFen.Tools.Shop;
 using TallaFen.Tools.IAP;
-using U3D_Render.Device;
 
 public class StartUI : UIPlane
 {
@@ -146,7 +145,7 @@ public class StartUI : UIPlane
 
         string titil2 = Shop.Inst.AppName;
 
-        imgpath = ScreenShotUtil.GetPicturePath() + ".png";
+        imgpath = ShopScreenShotUtil.GetPicturePath();
 
         IxlatorIAPSDK.shareApp(t, imgpath, titil2, Shop.Inst.AppID);
 
@@ -277,6 +276,11 @@ public class StartUI : UIPlane
         ShadeShow();
         Invoke("StartPlane", 0.5f);
         Invoke("StartGame", m_FadeAnimationDuration);
+    }
+
+    private void StartPlane()
+    {
+        UIController.Inst.m_StartPlane.SetActive(false);
     }
 
     private void StartGame()
