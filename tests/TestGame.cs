@@ -20,6 +20,16 @@ public sealed class TestGame
         Application.logMessageReceived += (text, stack, type) => Log.Add(text);
     }
 
+    // A second start from a saved config that holds these best scores.
+    public static TestGame WithBests(int level, int longLevel)
+    {
+        var first = new TestGame();
+        GameData.Inst.LevelBestScore = level;
+        GameData.Inst.LongLevelBestScore = longLevel;
+        ConfigHelper.SeveConfig();
+        return new TestGame(first.DataDir);
+    }
+
     public string ConfigPath { get { return Path.Combine(DataDir, "Resources/Data/Config.xml"); } }
 
     public string Run(string command) { return Host.Run(command); }
