@@ -958,11 +958,11 @@ public class ConfigHelper
                 }
                 if (nodeElement.HasAttribute(BEST_LEVELSCORE))
                 {
-                    GameData.Inst.LevelBestScore = StringToInt32(nodeElement.Attributes[BEST_LEVELSCORE].Value);
+                    GameData.Inst.LevelBestScore = StringToInt32(nodeElement.Attributes[BEST_LEVELSCORE].Value, GameData.Inst.LevelBestScore);
                 }
                 if (nodeElement.HasAttribute(BEST_LONGLEVELSCORE))
                 {
-                    GameData.Inst.LongLevelBestScore = StringToInt32(nodeElement.Attributes[BEST_LONGLEVELSCORE].Value);
+                    GameData.Inst.LongLevelBestScore = StringToInt32(nodeElement.Attributes[BEST_LONGLEVELSCORE].Value, GameData.Inst.LongLevelBestScore);
                 }
                 //获取音效
                 if (nodeElement.HasAttribute(SOUND))
@@ -1011,9 +1011,8 @@ public class ConfigHelper
     /// <summary>
     /// 字符串转换为整型
     /// </summary>
-    private static int StringToInt32(string str)
+    private static int StringToInt32(string str, int data = 0)
     {
-        int data = 0;
         try
         {
             data = Convert.ToInt32(str);
