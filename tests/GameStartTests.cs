@@ -1,4 +1,3 @@
-using System.Xml;
 using UnityEngine;
 using Xunit;
 
@@ -9,11 +8,8 @@ public class GameStartTests
     {
         var game = new TestGame();
 
-        var config = new XmlDocument();
-        config.Load(game.ConfigPath);
-        var data = (XmlElement)config.SelectSingleNode("Planet/Data");
-        Assert.Equal("1", data.GetAttribute("GameCount"));
-        Assert.Equal("True", data.GetAttribute("Sound"));
+        Assert.Equal("1", game.Saved("GameCount"));
+        Assert.Equal("True", game.Saved("Sound"));
         Assert.True(game.Shown(UIController.Inst.m_StartUI));
         Assert.False(UIController.Inst.m_StartUI.m_LongLevel.enabled);
         Assert.False(UIController.Inst.m_StartUI.m_Endless.enabled);
@@ -25,12 +21,7 @@ public class GameStartTests
     [Fact]
     public void SavedBestScoresOpenModesAndScrollerRestsOnTheFurthest()
     {
-        var first = new TestGame();
-        GameData.Inst.LevelBestScore = 120;
-        GameData.Inst.LongLevelBestScore = 300;
-        ConfigHelper.SeveConfig();
-
-        var game = new TestGame(first.DataDir);
+        var game = TestGame.WithBests(120, 300);
 
         Assert.Equal(2, GameData.Inst.GameCount);
         Assert.True(UIController.Inst.m_StartUI.m_LongLevel.enabled);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Xml;
 using TallaFen.Tools.IAP;
 using TallaFen.Tools.Shop;
 using UnityEngine;
@@ -8,13 +7,6 @@ using Xunit;
 
 public class MenuTests
 {
-    static string Saved(TestGame game, string name)
-    {
-        var config = new XmlDocument();
-        config.Load(game.ConfigPath);
-        return ((XmlElement)config.SelectSingleNode("Planet/Data")).GetAttribute(name);
-    }
-
     static TestGame InRound()
     {
         var game = new TestGame();
@@ -50,7 +42,7 @@ public class MenuTests
 
         game.Run("click PlayingUI.PauseBtn_OnClick");
         game.Run("click PauseUI.AudioBtn_OnClick");
-        Assert.Equal("False", Saved(game, "Sound"));
+        Assert.Equal("False", game.Saved("Sound"));
         game.Run("click PauseUI.HomeBtn_OnClick");
         game.Run("wait 1");
         Assert.True(game.Shown(UIController.Inst.m_StartUI));
@@ -66,9 +58,9 @@ public class MenuTests
         Assert.True(game.Shown(UIController.Inst.m_SetUI));
         game.Run("click SetUI.AudioBtn_OnClick");
         Assert.False(AudioController.Inst.IsAudioOn);
-        Assert.Equal("False", Saved(game, "Sound"));
+        Assert.Equal("False", game.Saved("Sound"));
         game.Run("click SetUI.AudioBtn_OnClick");
-        Assert.Equal("True", Saved(game, "Sound"));
+        Assert.Equal("True", game.Saved("Sound"));
 
         game.Run("click SetUI.FaceBookBtn_OnCDlick");
         game.Run("click SetUI.TwitterBtn_OnCDlick");
@@ -98,7 +90,7 @@ public class MenuTests
         game.Run("click StartUI.AdsBtn_OnClick");
         game.Run("wait 0.1");
         Assert.True(Shop.Inst.IsNoAds);
-        Assert.Equal("True", Saved(game, "IsNoADS"));
+        Assert.Equal("True", game.Saved("IsNoADS"));
         Assert.Contains("IxlatorIAPSDK.hideBanner()", game.Log);
         Assert.False(UIController.Inst.m_StartUI.m_NoAdsButton.activeSelf);
     }
@@ -112,8 +104,8 @@ public class MenuTests
         game.Run("click StartUI.GradeBtn_Onclick");
         Assert.Contains("IxlatorIAPSDK.faceBook(ixlatorstudios, YOUR_FACEBOOK_PAGE_ID)", game.Log);
         Assert.Contains("IxlatorIAPSDK.showRateApp(YOUR_ANDROID_PACKAGE_ID, YOUR_APP_STORE_ID)", game.Log);
-        Assert.Equal("True", Saved(game, "FacebookOnClick"));
-        Assert.Equal("True", Saved(game, "GradeOnClick"));
+        Assert.Equal("True", game.Saved("FacebookOnClick"));
+        Assert.Equal("True", game.Saved("GradeOnClick"));
         Assert.Same(start.m_FacebookImageArray[1], start.m_FacebookImage.sprite);
 
         game.Run("click StartUI.FaceBookBtn_OnClick");

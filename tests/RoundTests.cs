@@ -1,16 +1,8 @@
-using System.Xml;
 using UnityEngine;
 using Xunit;
 
 public class RoundTests
 {
-    static string SavedAttribute(TestGame game, string name)
-    {
-        var config = new XmlDocument();
-        config.Load(game.ConfigPath);
-        return ((XmlElement)config.SelectSingleNode("Planet/Data")).GetAttribute(name);
-    }
-
     [Fact]
     public void WinningLevelSettlesTheBestAndOpensLongLevel()
     {
@@ -25,7 +17,7 @@ public class RoundTests
         Assert.True(total > 0);
         Assert.Equal(total, GameData.Inst.LevelBestScore);
         Assert.Equal(total.ToString(), UIController.Inst.m_EndUI.m_TotalScoreText.text);
-        Assert.Equal(total.ToString(), SavedAttribute(game, "LevelBestScore"));
+        Assert.Equal(total.ToString(), game.Saved("LevelBestScore"));
         Assert.True(AudioController.Inst.m_WinAudio.isPlaying);
         Assert.Equal("tan chu", AnimatorController.Inst.m_NewBestAni.AnimationState.Current.Animation.Name);
         Assert.True(new System.IO.FileInfo(ShopScreenShotUtil.GetPicturePath()).Length > 100);
@@ -73,7 +65,7 @@ public class RoundTests
         Assert.True(AudioController.Inst.m_FailAudio.isPlaying);
         int total = RoundData.Inst.TotalScore;
         Assert.Equal(total, GameData.Inst.BestScore);
-        Assert.Equal(total.ToString(), SavedAttribute(game, "BestScore"));
+        Assert.Equal(total.ToString(), game.Saved("BestScore"));
     }
 
     [Fact]

@@ -32,6 +32,14 @@ public sealed class TestGame
 
     public string ConfigPath { get { return Path.Combine(DataDir, "Resources/Data/Config.xml"); } }
 
+    // An attribute of the saved Config.xml.
+    public string Saved(string name)
+    {
+        var config = new System.Xml.XmlDocument();
+        config.Load(ConfigPath);
+        return ((System.Xml.XmlElement)config.SelectSingleNode("Planet/Data")).GetAttribute(name);
+    }
+
     public string Run(string command) { return Host.Run(command); }
 
     // Plays frame by frame until the condition holds; fails after the given game time.
