@@ -64,7 +64,7 @@ public class GameHost
             case "click":
                 string refused = Click(argument);
                 if (refused != null)
-                    return refused;
+                    return refused + "\n" + State();
                 break;
             case "wait":
                 Wait(float.Parse(argument, CultureInfo.InvariantCulture));

@@ -19,8 +19,7 @@ namespace TallaFen.Tools.IAP
 
         static Dictionary<UnityCallBackFunctionsType, string[]> s_Subscribed = new Dictionary<UnityCallBackFunctionsType, string[]>();
         static string[] s_NoneConsumables = new string[0];
-        static Action s_AppWallExit, s_AppWallClose, s_AdShow, s_AdClose, s_PushAdClose, s_PushAdShow;
-        static Action<string> s_AppWallClick;
+        static Action s_AppWallExit, s_AdShow, s_AdClose, s_PushAdClose, s_PushAdShow;
         static bool s_PushAdFetched;
 
         // Set only by a test: the store then answers that the purchase went through.
@@ -42,8 +41,6 @@ namespace TallaFen.Tools.IAP
         public static void setAppWallCallBack(string objName, Action<string> clickCallBack, Action closeCallBack)
         {
             Print("setAppWallCallBack", objName);
-            s_AppWallClick = clickCallBack;
-            s_AppWallClose = closeCallBack;
         }
 
         public static void setAdShowAndHideCallBack(string objName, Action showCallBack, Action closeCallBack)

@@ -135,7 +135,7 @@ public class PartsTests
         Assert.InRange(plane.Find("Stars").childCount, 2, 30);
         Vector3 p = planet.transform.localPosition;
         Assert.Equal(1f, p.x * p.x / (planet.m_EllipseW * planet.m_EllipseW) + p.y * p.y / (planet.m_EllipseH * planet.m_EllipseH), 3);
-        Assert.NotEqual(fogStart.ToString(), fog.localPosition.ToString());
+        Assert.NotEqual(fogStart, fog.localPosition);
         Assert.Equal(60f, float.Parse(game.Host.Scene.FpsText.text), 2);
     }
 

@@ -16,13 +16,13 @@ namespace UnityEngine
     {
         Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        public Shader shader;
+        Shader m_Shader;
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { m_Shader = shader; }
 
         public Material(Material source)
         {
-            shader = source.shader;
+            m_Shader = source.m_Shader;
             name = source.name;
             m_Textures = new Dictionary<string, Texture>(source.m_Textures);
             m_Floats = new Dictionary<string, float>(source.m_Floats);

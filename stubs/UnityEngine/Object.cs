@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-        public override string ToString() { return name; }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
@@ -45,8 +43,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_Asset;
         Transform m_Transform;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {

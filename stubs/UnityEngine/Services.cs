@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         // 0.02 inside FixedUpdate, a frame's length elsewhere.
         public static float deltaTime { get; internal set; } = Engine.FrameTime;
-
-        public static float time { get { return (float)Engine.s_Time; } }
     }
 
     public enum KeyCode
