@@ -107,10 +107,9 @@ public class GameHost
                 break;
             }
         MethodInfo method = component == null ? null : component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+        // Only scripts on shown objects are found: a hidden plane's buttons can't be pressed.
         if (method == null)
             return "no button " + target + " on the screen";
-        if (!component.gameObject.activeInHierarchy)
-            return typeName + " is not on the screen";
         if (Scene.Buttons.TryGetValue(target, out var button) && !button.isActiveAndEnabled)
             return target + ": the button is locked or hidden";
         method.Invoke(component, null);
