@@ -70,13 +70,9 @@ public class GameHost
                 Wait(float.Parse(argument, CultureInfo.InvariantCulture));
                 break;
             case "key":
-                // Pressed and released in a frame that runs a fixed step, where the game reads it.
-                KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), argument);
-                do
-                {
-                    Engine.KeyUp(key);
-                    Engine.Frame();
-                } while (Engine.FixedStepsLastFrame == 0);
+                // Pressed and released in the next frame.
+                Engine.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), argument));
+                Engine.Frame();
                 break;
             case "drag":
                 var eventData = new PointerEventData();

@@ -32,7 +32,7 @@ public class AudioController : MonoBehaviour
 
 	void Update ()
     {
-        for (int i = 0; i < m_CrackAudioList_1.Count; i++)
+        for (int i = m_CrackAudioList_1.Count - 1; i >= 0; i--)
         {
             if (m_CrackAudioList_1[i] != null && m_CrackAudioList_1[i].isPlaying == false)
             {

@@ -74,14 +74,15 @@ public class Detritus : MonoBehaviour {
 	void Move()
     {
         transform.localPosition += mMoveDirection * mSpeed * Time.deltaTime * GameMgr.Inst.Pause;
-        mAlpha = mSprite.color.a - Time.deltaTime * 0.25f; 
+        mAlpha = mSprite.color.a - Time.deltaTime * 0.25f * GameMgr.Inst.Pause; 
 		mSprite.color = new Vector4 (1.0f, 1.0f, 1.0f, mAlpha);
 		mTime += Time.deltaTime;
     }
     float mAlpha;
     void Rotate()
 	{
-		this.transform.Rotate (0, 0, mRotateSpeed);
+		//mRotateSpeed为60帧时每帧的角度
+		this.transform.Rotate (0, 0, mRotateSpeed * 60f * Time.deltaTime * GameMgr.Inst.Pause);
     }
 	public void UpActiv(float DetritusSize)
 	{

@@ -189,7 +189,7 @@ public class GameMgr : MonoBehaviour {
         }
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
         GameEscapeDown();
     }
@@ -803,7 +803,7 @@ public class GameMgr : MonoBehaviour {
         if (GameData.Inst.LongLevelBestScore != 0)
         {
             //判断更高记分标准
-            m_CaptureScore.text = (GameData.Inst.LongLevelBestScore > GameData.Inst.LevelBestScore ? GameData.Inst.LongLevelBestScore : GameData.Inst.LevelBestScore).ToString();
+            m_CaptureScore.text = Mathf.Max(GameData.Inst.BestScore, GameData.Inst.LongLevelBestScore > GameData.Inst.LevelBestScore ? GameData.Inst.LongLevelBestScore : GameData.Inst.LevelBestScore).ToString();
         }
         else
         {

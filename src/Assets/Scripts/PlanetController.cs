@@ -301,9 +301,9 @@ public class PlanetController : MonoBehaviour {
 		if (PlayerForce >= 1){
 			return 0.06f;
 		}else if(PlayerForce >= NormForce) {
-			TearSpeed = 0.04f * (1 + (tearCount - realCount + i) / tearCount) * (1 + (tearCount - realCount + i) / tearCount);
+			TearSpeed = 0.04f * (1 + (tearCount - realCount + i) / (float)tearCount) * (1 + (tearCount - realCount + i) / (float)tearCount);
 		} else
-			TearSpeed = 0.06f * (1 + (tearCount - realCount + i) / tearCount) * (1 + (tearCount - realCount + i) / tearCount);
+			TearSpeed = 0.06f * (1 + (tearCount - realCount + i) / (float)tearCount) * (1 + (tearCount - realCount + i) / (float)tearCount);
 
 		if (i == realCount - 1) {
 			if (PlayerForce >= NormForce) {

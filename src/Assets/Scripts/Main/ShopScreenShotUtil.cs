@@ -52,6 +52,7 @@ public class ShopScreenShotUtil : MonoBehaviour {
 		Object.Destroy(rt);
 
 		byte[] bytes = t.EncodeToPNG();
+		Object.Destroy(t);
         string fileName = imgPath;
         File.WriteAllBytes(fileName, bytes);
     }

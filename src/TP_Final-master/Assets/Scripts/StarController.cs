@@ -26,7 +26,7 @@ public class StarController : MonoBehaviour {
 		case 0:
 		case 1:
 		case 2:
-			mMoveSpeed = new Vector3 (0, 0.5f, 0);
+			mMoveSpeed = new Vector3 (0, 0.05f, 0);
 			transform.localScale = mScale * Random.Range (0.2f, 0.5f);
 			break;
 		case 3:

@@ -368,7 +368,7 @@ public class StartUI : UIPlane
         string tmpScore;
         if (GameData.Inst.LongLevelBestScore != 0)
         {
-            tmpScore = (GameData.Inst.LongLevelBestScore > GameData.Inst.LevelBestScore ? GameData.Inst.LongLevelBestScore : GameData.Inst.LevelBestScore).ToString();
+            tmpScore = Mathf.Max(GameData.Inst.BestScore, GameData.Inst.LongLevelBestScore > GameData.Inst.LevelBestScore ? GameData.Inst.LongLevelBestScore : GameData.Inst.LevelBestScore).ToString();
         }
         else
         {

@@ -58,9 +58,9 @@ public class UIPlanetController : MonoBehaviour
     {
         mAngle += Time.deltaTime * m_Speed * (Mathf.Abs(Mathf.Sin(mAngle)) < 0.7f ? 0.7f : Mathf.Abs(Mathf.Sin(mAngle)));
 
-        if (mAngle > 360)
+        if (mAngle > 2 * Mathf.PI)
         {
-            mAngle -= 360;
+            mAngle -= 2 * Mathf.PI;
         }
 
         float w = m_EllipseW * Mathf.Cos(mAngle);
