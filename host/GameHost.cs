@@ -67,17 +67,23 @@ public class GameHost
                     return refused + "\n" + State();
                 break;
             case "wait":
-                Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+                if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                    return "bad command: " + command;
+                Wait(seconds);
                 break;
             case "key":
                 // Pressed and released in the next frame.
-                Engine.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), argument));
+                if (!Enum.TryParse(argument, out KeyCode key))
+                    return "bad command: " + command;
+                Engine.KeyUp(key);
                 Engine.Frame();
                 break;
             case "drag":
+                if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float position))
+                    return "bad command: " + command;
                 var eventData = new PointerEventData();
                 Scene.Scroll.OnBeginDrag(eventData);
-                Scene.ScrollRect.horizontalNormalizedPosition = float.Parse(argument, CultureInfo.InvariantCulture);
+                Scene.ScrollRect.horizontalNormalizedPosition = position;
                 Scene.Scroll.OnEndDrag(eventData);
                 break;
             case "pause":
