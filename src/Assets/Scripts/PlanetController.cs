@@ -39,8 +39,8 @@ public class PlanetController : MonoBehaviour {
 	private BoxCollider2D	mPlanetCollider;
 	private SpriteRenderer	mPlanetSpriteRenderer;
 
-	private Transform   t;
-	private Transform	c;
+	private Transform   mPiece;
+	private Transform	mCusp;
 
 	void Start () {
 		mCrack = false;
@@ -188,23 +188,23 @@ public class PlanetController : MonoBehaviour {
 				m_CuspChild.GetChild (j).gameObject.SetActive (false);
 				Destroy (m_CuspChild.GetChild (j).gameObject);
 			}
-			if (c != null)
-				Destroy (c.gameObject);
+			if (mCusp != null)
+				Destroy (mCusp.gameObject);
 			mTear = Instantiate (tear.m_Tear [i].gameObject) as GameObject;
 			CamPos.y = tearPosY;
-			t = mTear.transform.GetChild (0);
-			t.parent = m_RightChild;
+			mPiece = mTear.transform.GetChild (0);
+			mPiece.parent = m_RightChild;
 			Vector3 Pos = tearPos;
 			Pos.y = tearPos.y - (float)i / tearCount;
-			t.localPosition = Pos;
+			mPiece.localPosition = Pos;
 
-			t = mTear.transform.GetChild (0);
-			t.parent = m_LeftChild;
-			t.localPosition = Pos;
+			mPiece = mTear.transform.GetChild (0);
+			mPiece.parent = m_LeftChild;
+			mPiece.localPosition = Pos;
 
-			t = mTear.transform.GetChild (0);
-			t.parent = this.transform;
-			t.localPosition = Pos;
+			mPiece = mTear.transform.GetChild (0);
+			mPiece.parent = this.transform;
+			mPiece.localPosition = Pos;
 
 			if (i != tearCount - 1)
 				CreateCusp (i, tearPos, tearCount);
@@ -238,12 +238,12 @@ public class PlanetController : MonoBehaviour {
 
 
 		yield return new WaitForSeconds (0.1f);
-		if (c != null)
-			Destroy (c.gameObject);
+		if (mCusp != null)
+			Destroy (mCusp.gameObject);
 		//摧毁 碎片
 		for (int i = 0, l = transform.GetChildCount () - 5; i < l; i++) {
-			t = transform.GetChild (5 + i);
-			Destroy (t.gameObject);
+			mPiece = transform.GetChild (5 + i);
+			Destroy (mPiece.gameObject);
 		}
 		//摧毁的清理结束时间
 		yield return new WaitForSeconds (0.04f * GameMgr.Inst.PlanetHeight + 0.1f);
@@ -260,13 +260,13 @@ public class PlanetController : MonoBehaviour {
 		int CuspCount = Random.Range (0, TearData.Inst.m_Cusp.Length);
 		GameObject parent = Instantiate (TearData.Inst.m_Cusp [CuspCount].gameObject) as GameObject;
 		Pos.y = tearPos.y - (float)(i+1) / tearCount;
-		c = parent.transform.GetChild (1);
-		c.parent = this.transform;
-		c.localPosition = Pos;
+		mCusp = parent.transform.GetChild (1);
+		mCusp.parent = this.transform;
+		mCusp.localPosition = Pos;
 
-		t = parent.transform.GetChild (0);
-		t.parent = m_CuspChild;
-		t.localPosition = Pos;
+		mPiece = parent.transform.GetChild (0);
+		mPiece.parent = m_CuspChild;
+		mPiece.localPosition = Pos;
 		Destroy (parent);
 	}
 

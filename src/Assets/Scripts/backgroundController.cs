@@ -9,9 +9,9 @@ public class backgroundController : MonoBehaviour {
     public StarController m_Star;
 
     private float mTime;
-    private int a;
-    private int b;
-    private int c;
+    private int mCurrent;
+    private int mNext;
+    private int mStep;
 
     void Start ()
     {
@@ -21,12 +21,12 @@ public class backgroundController : MonoBehaviour {
             mSplayer.material = Instantiate(m_Backgroundmat);
             mSplayer.gameObject.SetActive(false);
         }
-        c = 1;
+        mStep = 1;
         mTime = UnityEngine.Random.Range(0f, 0.5f);
-        a = UnityEngine.Random.Range(0, m_BackgroundSprite.Length);
+        mCurrent = UnityEngine.Random.Range(0, m_BackgroundSprite.Length);
         for (int n = 0; n<m_BackgroundSprite.Length;n++)
         {
-            if(n==a)
+            if(n==mCurrent)
             {
                 m_BackgroundSprite[n].gameObject.SetActive(true);
                 m_BackgroundSprite[n].material.SetFloat("_Alpha", 1f);
@@ -37,13 +37,13 @@ public class backgroundController : MonoBehaviour {
                 m_BackgroundSprite[n].material.SetFloat("_Alpha", 0f);
             }
         }
-        b = a + c;
-        if(b == m_BackgroundSprite.Length)
+        mNext = mCurrent + mStep;
+        if(mNext == m_BackgroundSprite.Length)
         {
-            b = a - c;
-            c = -1;
+            mNext = mCurrent - mStep;
+            mStep = -1;
         }
-        m_BackgroundSprite[b].gameObject.SetActive(true);
+        m_BackgroundSprite[mNext].gameObject.SetActive(true);
     }
 
     private void Update()
@@ -71,26 +71,26 @@ public class backgroundController : MonoBehaviour {
 
     void BackgroundChange()
     {
-        m_BackgroundSprite[b].material.SetFloat("_Alpha", m_BackgroundSprite[b].material.GetFloat("_Alpha") + 1f * Time.deltaTime);
-        if(m_BackgroundSprite[b].material.GetFloat("_Alpha")>=1f)
+        m_BackgroundSprite[mNext].material.SetFloat("_Alpha", m_BackgroundSprite[mNext].material.GetFloat("_Alpha") + 1f * Time.deltaTime);
+        if(m_BackgroundSprite[mNext].material.GetFloat("_Alpha")>=1f)
         {
-            m_BackgroundSprite[a].material.SetFloat("_Alpha", 0f);
-            m_BackgroundSprite[a].sortingLayerName = "background";
-            m_BackgroundSprite[a].gameObject.SetActive(false);
-            m_BackgroundSprite[b].sortingLayerName = "Default";
-            a = b;
-            b = a + c;
-            if(b == m_BackgroundSprite.Length)
+            m_BackgroundSprite[mCurrent].material.SetFloat("_Alpha", 0f);
+            m_BackgroundSprite[mCurrent].sortingLayerName = "background";
+            m_BackgroundSprite[mCurrent].gameObject.SetActive(false);
+            m_BackgroundSprite[mNext].sortingLayerName = "Default";
+            mCurrent = mNext;
+            mNext = mCurrent + mStep;
+            if(mNext == m_BackgroundSprite.Length)
             {
-                b = a - c;
-                c = -1;
+                mNext = mCurrent - mStep;
+                mStep = -1;
             }
-            else if(b == -1)
+            else if(mNext == -1)
             {
-                b = a - c;
-                c = 1;
+                mNext = mCurrent - mStep;
+                mStep = 1;
             }
-            m_BackgroundSprite[b].gameObject.SetActive(true);
+            m_BackgroundSprite[mNext].gameObject.SetActive(true);
             GameMgr.Inst.BackGroundChange = false;
         }
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class FogConltroller : MonoBehaviour {
-	private Vector3 m_TargetArray;
+	private Vector3 m_TargetPos;
 
 	public SpriteRenderer m_Sprite;
 
@@ -29,7 +29,7 @@ public class FogConltroller : MonoBehaviour {
 		r = Random.Range (0,1f);
 		m_Sprite.color = new Vector4 (r, g, b, a);
 
-		m_TargetArray = new Vector3 (Random.Range (-4.5f, 4.5f), Random.Range (-4f, 4f), 0);
+		m_TargetPos = new Vector3 (Random.Range (-4.5f, 4.5f), Random.Range (-4f, 4f), 0);
 	}
 
 	void FixedUpdate () {
@@ -88,14 +88,14 @@ public class FogConltroller : MonoBehaviour {
 		if (mTime > 1) {
 			mTime = 1f;
 		}
-		float a = (m_TargetArray - transform.localPosition).magnitude;
-		if (a <= 1) {
-			transform.localPosition = Vector3.Lerp (transform.localPosition, m_TargetArray, m_Speed * Time.deltaTime);
+		float distance = (m_TargetPos - transform.localPosition).magnitude;
+		if (distance <= 1) {
+			transform.localPosition = Vector3.Lerp (transform.localPosition, m_TargetPos, m_Speed * Time.deltaTime);
 		} else
-			transform.localPosition = Vector3.MoveTowards (transform.localPosition, m_TargetArray, m_Speed * mTime * Time.deltaTime);
+			transform.localPosition = Vector3.MoveTowards (transform.localPosition, m_TargetPos, m_Speed * mTime * Time.deltaTime);
 
-		if (a <= 0.1) {
-			m_TargetArray = new Vector3 (Random.Range (-4.5f, 4.5f), Random.Range (-4.5f, 4.5f), 0);
+		if (distance <= 0.1) {
+			m_TargetPos = new Vector3 (Random.Range (-4.5f, 4.5f), Random.Range (-4.5f, 4.5f), 0);
 			mTime = 0f;
 		}
 	}

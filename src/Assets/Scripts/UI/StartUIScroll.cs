@@ -94,14 +94,14 @@ public class StartUIScroll : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         if (mMove)
         {
             mRect.horizontalNormalizedPosition = Mathf.Lerp(mRect.horizontalNormalizedPosition, mTargetPos, 0.2f);
-            float num = Mathf.Abs(mRect.horizontalNormalizedPosition - mTargetPos);
-            if (num <= 0.002f)
+            float distance = Mathf.Abs(mRect.horizontalNormalizedPosition - mTargetPos);
+            if (distance <= 0.002f)
             {
                 mRect.horizontalNormalizedPosition = mTargetPos;
                 mMove = false;
             }
 
-            if (mChange && num <= 0.25f)
+            if (mChange && distance <= 0.25f)
             {
                 if (mTargetPos == 1)
                 {
@@ -182,15 +182,15 @@ public class StartUIScroll : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     {
         mRect.OnEndDrag(eventData);
 
-        float num = mRect.horizontalNormalizedPosition;
+        float position = mRect.horizontalNormalizedPosition;
 
-        if (num <= 0.25f)
+        if (position <= 0.25f)
         {
             mTargetPos = 0;
             m_Left.sprite = m_ArrowsImageArray[0];
             m_Right.sprite = m_ArrowsImageArray[1];
         }
-        else if (num <= 0.75f)
+        else if (position <= 0.75f)
         {
             mTargetPos = 0.5f;
             m_Left.sprite = m_ArrowsImageArray[1];
