@@ -208,7 +208,7 @@ public class AudioController : MonoBehaviour
 	{
 		if(mIsAudioOn&& m_CrackAudio_1 != null)
 		{
-            GameObject tFX = Instantiate(m_CrackAudio_1.gameObject) as GameObject;
+            GameObject tFX = Instantiate(m_CrackAudio_1.gameObject);
             AudioSource tAudioSource = tFX.GetComponent<AudioSource>();
             tAudioSource.Play();
             m_CrackAudioList_1.Add(tAudioSource);

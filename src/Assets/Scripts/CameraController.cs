@@ -65,7 +65,6 @@ public class CamearController : MonoBehaviour
         Vector3 tVec = new Vector3(0, 2.0f * Mathf.Pow(tForce, 2), -6);
         trans.position = Vector3.Lerp(trans.position, tVec, 0.2f * GameMgr.Inst.Pause);
 
-        float tDis = trans.position.y - GameMgr.Inst.m_camGoalPos.y;
         if(mTime > 0.1f * Mathf.Pow(tForce,2))
         {
             mTime = 0;

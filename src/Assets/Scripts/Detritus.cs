@@ -46,9 +46,9 @@ public class Detritus : MonoBehaviour {
 		mSprite.color = new Vector4 (1.0f, 1.0f, 1.0f, 1.0f);
 		mActiv = false;
 		this.transform.localScale = Vector3.zero;
-		int texNum = (int)Random.Range (0, m_textures.Length);
+		int texNum = Random.Range (0, m_textures.Length);
 		mSprite.sprite = m_textures [texNum];
-		mPosNum = (int)Random.Range (0, 3);
+		mPosNum = Random.Range (0, 3);
 		switch (mPosNum)
 		{
 		case 0:
@@ -61,7 +61,7 @@ public class Detritus : MonoBehaviour {
 			mSpeed = Random.Range(0, 0.1f);
 			mRotateSpeed = Random.Range(-10.0f, 10.0f);
 			mPosition = new Vector3(0, Random.Range(-0.4f, 0.4f),0);
-			mMoveDirection = new Vector3(Random.Range(-1.0f, 1.0f),Random.Range(-1.0f,1.0f),0).normalized;;
+			mMoveDirection = new Vector3(Random.Range(-1.0f, 1.0f),Random.Range(-1.0f,1.0f),0).normalized;
 			break;
 		case 2:
 			mSpeed = Random.Range(0.2f, 0.5f);

@@ -78,8 +78,7 @@ public class GameMgr : MonoBehaviour {
     {
         get
         {
-            float F = mForceWaveSpeed;
-            return F;
+            return mForceWaveSpeed;
         }
     }
     public float NormForce             //标准压力值
@@ -352,9 +351,9 @@ public class GameMgr : MonoBehaviour {
         {
             mForceWaveSpeed *= 0.9f;
         }
-        if (Inst.PlayingState == global::PlayingState.WAIT)
+        if (Inst.PlayingState == PlayingState.WAIT)
         {
-            Inst.PlayingState = global::PlayingState.FLY;
+            Inst.PlayingState = PlayingState.FLY;
             Inst.m_Camear.camState = CamState.FlyOne;
             AnimatorController.Inst.PlayerAniPlay(0);
         }
@@ -595,7 +594,6 @@ public class GameMgr : MonoBehaviour {
     /// </summary>
     private void PlanetReset()
     {
-        int num = LevelNum;
         nextSprite = SwitchTexture();
         PlanetHeight = m_PlantArray[mPlanetNum].m_Size / 2f;
 
@@ -606,7 +604,7 @@ public class GameMgr : MonoBehaviour {
         tearsize =(tearsize > 3f? tearsize:0f)/3f;
         float MaxSize = (tearsize +3f)/(mLastPlanetHeight*2f);
         
-        if (num % 2 != 1)
+        if (LevelNum % 2 != 1)
         {
             AnimatorController.Inst.PlanetTwoPlay();
             m_PlanetTwo.planetCrack = true;
@@ -641,8 +639,7 @@ public class GameMgr : MonoBehaviour {
     /// <returns></returns>
     public Texture2D SwitchTexture()
     {
-        Texture2D T = Resources.Load<Texture2D>("Ball/ball_" + m_PlantArray[mPlanetNum].m_TextureNum);
-        return T;
+        return Resources.Load<Texture2D>("Ball/ball_" + m_PlantArray[mPlanetNum].m_TextureNum);
     }
 
     /// <summary>
@@ -687,8 +684,7 @@ public class GameMgr : MonoBehaviour {
         {
             PlanetExitSpeed = 1f;
         }
-        int T =(int)m_PlantArray[mPlanetNum].m_Size;
-        int num = LevelNum;
+        int T = m_PlantArray[mPlanetNum].m_Size;
         string TStr = "TearThree";
         switch (T)
         {
@@ -729,7 +725,7 @@ public class GameMgr : MonoBehaviour {
                 break;
         }
         int rNum = UnityEngine.Random.Range(0, TearData.Tear[TStr].Length);
-        if (num % 2 != 1)
+        if (LevelNum % 2 != 1)
         {
             mCoroutine = StartCoroutine(m_PlanetOne.CreateTear(T, TearData.Tear[TStr][rNum]));
         }
@@ -763,7 +759,7 @@ public class GameMgr : MonoBehaviour {
         }
         else
         {
-            score = (int)((float)score * (float)P / 70f);
+            score = (int)(score * P / 70f);
         }
         score += extar;
         return score;

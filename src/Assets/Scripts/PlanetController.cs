@@ -190,7 +190,7 @@ public class PlanetController : MonoBehaviour {
 			}
 			if (mCusp != null)
 				Destroy (mCusp.gameObject);
-			mTear = Instantiate (tear.m_Tear [i].gameObject) as GameObject;
+			mTear = Instantiate (tear.m_Tear [i].gameObject);
 			CamPos.y = tearPosY;
 			mPiece = mTear.transform.GetChild (0);
 			mPiece.parent = m_RightChild;
@@ -258,7 +258,7 @@ public class PlanetController : MonoBehaviour {
 		//生成 原有尖刺碎片
 		Vector3 Pos = tearPos;
 		int CuspCount = Random.Range (0, TearData.Inst.m_Cusp.Length);
-		GameObject parent = Instantiate (TearData.Inst.m_Cusp [CuspCount].gameObject) as GameObject;
+		GameObject parent = Instantiate (TearData.Inst.m_Cusp [CuspCount].gameObject);
 		Pos.y = tearPos.y - (float)(i+1) / tearCount;
 		mCusp = parent.transform.GetChild (1);
 		mCusp.parent = this.transform;
@@ -309,7 +309,7 @@ public class PlanetController : MonoBehaviour {
 			if (PlayerForce >= NormForce) {
 				TearSpeed = 0.08f / ((PlayerForce - NormForce) / (1 - NormForce) * 0.5f);
 			} else {
-				count = NormForce / (float)realCount;
+				count = NormForce / realCount;
 				for (; PlayerForce > count; PlayerForce -= count);
 				TearSpeed = 0.08f * count / PlayerForce;
 			}
@@ -345,7 +345,7 @@ public class PlanetController : MonoBehaviour {
 		if (GameMgr.Inst.m_PlantArray [GameMgr.Inst.PlanetNum].m_HasDetail) {
 			//读取细节模型
 			mDetail = Instantiate (
-				Resources.Load<GameObject> ("Detail/" + "Detail_" + GameMgr.Inst.m_PlantArray [GameMgr.Inst.PlanetNum].m_DetailNum.ToString ())) as GameObject;
+				Resources.Load<GameObject> ("Detail/" + "Detail_" + GameMgr.Inst.m_PlantArray [GameMgr.Inst.PlanetNum].m_DetailNum.ToString ()));
 			mDetail.transform.localScale = new Vector3 (PlanetHeight, PlanetHeight, PlanetHeight);
 			detail = mDetail.GetComponent<PlanetDetail> ();
 			//添加细节模型左侧部分

@@ -31,7 +31,7 @@ public class PlanetLoader : MonoBehaviour {
 		if (T.childCount != 0) {
 			obj = T.GetChild (0).gameObject;
 		}else
-			obj = Instantiate (m_PlanetPool [PlanetNum]) as GameObject;
+			obj = Instantiate (m_PlanetPool [PlanetNum]);
 		return obj;
 	}
 }

@@ -21,8 +21,7 @@ public class StarController : MonoBehaviour {
 
 		mScale = transform.localScale;
 		transform.localPosition = new Vector3 (Random.Range (-0.37f, 0.37f), Random.Range (-0.72f, 0.72f), 0);
-		int num = Random.Range (0, 6);
-		switch (num) {
+		switch (Random.Range (0, 6)) {
 		case 0:
 		case 1:
 		case 2:
@@ -48,8 +47,7 @@ public class StarController : MonoBehaviour {
 			ThisSpriite.color = new Color (1f, 1f, 1f, Random.Range (0.25f, 1f));
 
 			transform.localPosition = new Vector3 (Random.Range (-0.37f, 0.37f), -0.72f, 0);
-			int num = Random.Range (0, 6);
-			switch (num) {
+			switch (Random.Range (0, 6)) {
 			case 0:
 			case 1:
 			case 2:

@@ -53,8 +53,7 @@ public class ShopScreenShotUtil : MonoBehaviour {
 
 		byte[] bytes = t.EncodeToPNG();
 		Object.Destroy(t);
-        string fileName = imgPath;
-        File.WriteAllBytes(fileName, bytes);
+        File.WriteAllBytes(imgPath, bytes);
     }
 
 

@@ -28,7 +28,7 @@ public class UIBackground : MonoBehaviour
 
         if (mTime <= 0)
         {
-            GameObject star = Instantiate(m_Star.gameObject) as GameObject;
+            GameObject star = Instantiate(m_Star.gameObject);
             star.transform.parent = m_Child;
 
             mTime = Random.Range(0, 0.5f);
