@@ -531,8 +531,7 @@ public class GameMgr : MonoBehaviour {
         }
         else
         {
-            int LN = LevelNum % 10;
-            switch (LN)
+            switch (LevelNum % 10)
             {
                 case 0:
                 case 1:
