@@ -121,9 +121,9 @@ public class PlanetController : MonoBehaviour {
 		//判定需要收回多少碎片
 		float ClearCount = (tearCount > 3 ? tearCount : 0) / 3f + 3;
 		//计算总的比例
-		float rag = ClearCount / tearCount;
+		float ratio = ClearCount / tearCount;
 		foreach(Transform child in m_DetritusChild){
-			child.GetComponent<Detritus>().UpActiv(rag);
+			child.GetComponent<Detritus>().UpActiv(ratio);
 		}
 
 		//判定动画是否需要
